@@ -1,0 +1,18 @@
+using System;
+using System.ServiceModel;
+
+namespace ValteDex.ClientToolsRef
+{
+    [ServiceContract(ConfigurationName = "ClientToolsRef.ClientToolsSoap")]
+    public interface ClientToolsSoap
+    {
+    }
+
+    public partial class ClientToolsSoapClient : ClientBase<ClientToolsSoap>, ClientToolsSoap
+    {
+        public ClientToolsSoapClient(String endpointConfigurationName, EndpointAddress remoteAddress) :
+            base(endpointConfigurationName, remoteAddress)
+        {
+        }
+    }
+}

@@ -1,0 +1,87 @@
+// Stand-in for Outlook's interop assembly (Outlook can't run here): a calendar in memory, with only
+// the members ValteDex calls.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Microsoft.Office.Interop.Outlook
+{
+    public enum OlDefaultFolders { olFolderCalendar = 9 }
+
+    public enum OlItemType { olAppointmentItem = 1 }
+
+    public enum OlUserPropertyType { olText = 1 }
+
+    public class Application
+    {
+        public NameSpace Session = new NameSpace();
+    }
+
+    public class NameSpace
+    {
+        private MAPIFolder calendar = new MAPIFolder();
+
+        public MAPIFolder GetDefaultFolder(OlDefaultFolders folderType)
+        {
+            return this.calendar;
+        }
+    }
+
+    public class MAPIFolder
+    {
+        public Items Items = new Items();
+    }
+
+    public class Items : IEnumerable
+    {
+        private List<AppointmentItem> items = new List<AppointmentItem>();
+
+        public object Add(object type)
+        {
+            AppointmentItem item = new AppointmentItem();
+            this.items.Add(item);
+            return item;
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return this.items.GetEnumerator();
+        }
+    }
+
+    public class AppointmentItem
+    {
+        public String GlobalAppointmentID = Guid.NewGuid().ToString("N");
+        public String Subject, Location;
+        public DateTime Start, End;
+        public UserProperties UserProperties = new UserProperties();
+        public bool Saved;
+
+        public void Save()
+        {
+            this.Saved = true;
+        }
+    }
+
+    public class UserProperties
+    {
+        private Dictionary<String, UserProperty> properties = new Dictionary<String, UserProperty>();
+
+        public UserProperty Find(String name)
+        {
+            UserProperty property;
+            this.properties.TryGetValue(name, out property);
+            return property;
+        }
+
+        public UserProperty Add(String name, OlUserPropertyType type)
+        {
+            return this.properties[name] = new UserProperty();
+        }
+    }
+
+    public class UserProperty
+    {
+        public object Value;
+    }
+}
