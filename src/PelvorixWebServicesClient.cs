@@ -77,9 +77,9 @@ namespace ValteDex
             String username = Properties.Settings.Default.Username;
             String passwordordhash = Properties.Settings.Default.Password;
             String url = Properties.Settings.Default.Url;
+            Uri webServiceUrl = new Uri(url);
             url += "?oob_client=1";
 
-            Uri webServiceUrl = new Uri(url);
             document.Load(url);
             // Throws if the oob/DatabaseID node is missing or is not an integer.
             DatabaseID = Convert.ToInt32(document.SelectSingleNode("//oob/DatabaseID").InnerText);
