@@ -1,5 +1,4 @@
 using System;
-using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Dispatcher;
@@ -16,27 +15,21 @@ namespace ValteDex
             object property;
             if (reply.Properties.TryGetValue(HttpResponseMessageProperty.Name, out property))
             {
-                String cookie = ((HttpResponseMessageProperty)property).Headers[HttpResponseHeader.SetCookie];
-                if (!String.IsNullOrEmpty(cookie))
-                {
-                    this.sharedCookie = cookie;
-                }
+                this.sharedCookie = ((HttpResponseMessageProperty)property).Headers["Set-Cookie"] ?? this.sharedCookie;
             }
         }
 
         public object BeforeSendRequest(ref Message request, IClientChannel channel)
         {
-            if (this.sharedCookie == null)
-            {
-                return null;
-            }
             object property;
-            if (!request.Properties.TryGetValue(HttpRequestMessageProperty.Name, out property))
+            if (this.sharedCookie != null)
             {
-                property = new HttpRequestMessageProperty();
-                request.Properties.Add(HttpRequestMessageProperty.Name, property);
+                if (!request.Properties.TryGetValue(HttpRequestMessageProperty.Name, out property))
+                {
+                    request.Properties[HttpRequestMessageProperty.Name] = property = new HttpRequestMessageProperty();
+                }
+                ((HttpRequestMessageProperty)property).Headers["Cookie"] = this.sharedCookie;
             }
-            ((HttpRequestMessageProperty)property).Headers[HttpRequestHeader.Cookie] = this.sharedCookie;
             return null;
         }
     }

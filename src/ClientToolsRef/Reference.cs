@@ -8,7 +8,7 @@ namespace ValteDex.ClientToolsRef
     {
     }
 
-    public partial class ClientToolsSoapClient : ClientBase<ClientToolsSoap>, ClientToolsSoap
+    public class ClientToolsSoapClient : ClientBase<ClientToolsSoap>, ClientToolsSoap
     {
         public ClientToolsSoapClient(String endpointConfigurationName, EndpointAddress remoteAddress) :
             base(endpointConfigurationName, remoteAddress)

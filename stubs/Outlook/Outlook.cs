@@ -1,8 +1,6 @@
-// Stand-in for Outlook's interop assembly (Outlook can't run here): a calendar in memory, with only
-// the members ValteDex calls.
+// Stand-in for Outlook's interop assembly (Outlook can't run here): a calendar in memory.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -34,7 +32,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class Items : IEnumerable
     {
-        private List<AppointmentItem> items = new List<AppointmentItem>();
+        private ArrayList items = new ArrayList();
 
         public object Add(object type)
         {
@@ -65,18 +63,16 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class UserProperties
     {
-        private Dictionary<String, UserProperty> properties = new Dictionary<String, UserProperty>();
+        private Hashtable properties = new Hashtable();
 
         public UserProperty Find(String name)
         {
-            UserProperty property;
-            this.properties.TryGetValue(name, out property);
-            return property;
+            return (UserProperty)this.properties[name];
         }
 
         public UserProperty Add(String name, OlUserPropertyType type)
         {
-            return this.properties[name] = new UserProperty();
+            return (UserProperty)(this.properties[name] = new UserProperty());
         }
     }
 

@@ -1,5 +1,4 @@
-// Stand-in for the PelvoRix server: a GET with oob_client=1, on any page, gets the oob document with the
-// database ID and web service path; any other request a plain HTML page.
+// Stand-in for the PelvoRix server: answers oob_client=1 on any page with the oob document.
 using System;
 using System.Net;
 using System.Text;
@@ -12,7 +11,7 @@ namespace PelvoRixServer
         public static void Main(String[] args)
         {
             Start(args[0], Convert.ToInt32(args[1]), args[2]);
-            Console.WriteLine("PelvoRix stand-in listening on " + args[0]);
+            Console.WriteLine("PelvoRix stand-in on " + args[0]);
             Thread.Sleep(Timeout.Infinite);
         }
 
@@ -21,17 +20,13 @@ namespace PelvoRixServer
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(prefix);
             listener.Start();
-            String oob = "<oob><DatabaseID>" + databaseId + "</DatabaseID><URLPath>" + urlPath + "</URLPath></oob>";
             new Thread(() =>
             {
                 while (true)
                 {
-                    HttpListenerContext context = listener.GetContext();
-                    bool asked = context.Request.HttpMethod == "GET" && context.Request.QueryString["oob_client"] == "1";
-                    byte[] body = Encoding.UTF8.GetBytes(asked ? oob : "<html><body>PelvoRix</body></html>");
-                    context.Response.ContentType = asked ? "text/xml" : "text/html";
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
+                    var context = listener.GetContext();
+                    bool oob = context.Request.HttpMethod == "GET" && context.Request.QueryString["oob_client"] == "1";
+                    context.Response.Close(Encoding.UTF8.GetBytes(oob ? "<oob><DatabaseID>" + databaseId + "</DatabaseID><URLPath>" + urlPath + "</URLPath></oob>" : "<html>PelvoRix</html>"), false);
                 }
             }) { IsBackground = true }.Start();
         }
