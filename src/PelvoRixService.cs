@@ -13,8 +13,7 @@ namespace ValteDex
         public PelvoRixService()
         {
             list = new List<PelvoRixAppointment>();
-            // Fixed sample entry; DownloadAppointments hands this same list back for any date
-            // range.
+            // Fixed sample entry.
             list.Add(new PelvoRixAppointment() { PelvoRixId = "10001", Subject = "test appointment 1", Location = "some conf room in boliva", StartTime = DateTime.Parse("10/03/2016 12:00 PM"), Endtime = DateTime.Parse("10/03/2016 1:00 PM") });
         }
 
@@ -34,7 +33,9 @@ namespace ValteDex
                         continue;
                 }
 
-                this.UploadAppointment(appointment);
+                if (newAssignment)
+                    outlookCaseId = appointment.UserProperties.Add("PelvoRixId", OlUserPropertyType.olText);
+                outlookCaseId.Value = this.UploadAppointment(appointment);
                 // Saves the item after each upload so changes made to it during the upload are
                 // kept in Outlook.
                 appointment.Save();
@@ -43,8 +44,8 @@ namespace ValteDex
 
         public List<PelvoRixAppointment> DownloadAppointments(DateTime startTime, DateTime endTime)
         {
-            // The requested range is ignored; every entry in the list is returned.
-            return list;
+            lastRefreshTime = DateTime.Now.ToString();
+            return list.FindAll(entry => entry.StartTime < endTime && entry.Endtime > startTime);
         }
 
         public String UploadAppointment(AppointmentItem appointment)
