@@ -4,11 +4,11 @@ using System.Collections;
 
 namespace Microsoft.Office.Interop.Outlook
 {
-    public enum OlDefaultFolders { olFolderCalendar = 9 }
+    public enum OlDefaultFolders { olFolderCalendar }
 
-    public enum OlItemType { olAppointmentItem = 1 }
+    public enum OlItemType { olAppointmentItem }
 
-    public enum OlUserPropertyType { olText = 1 }
+    public enum OlUserPropertyType { olText }
 
     public class Application
     {
