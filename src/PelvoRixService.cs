@@ -10,6 +10,8 @@ namespace ValteDex
 
         private List<PelvoRixAppointment> list = new List<PelvoRixAppointment>();
 
+        private static Random random = new Random();
+
         public PelvoRixService()
         {
             list = new List<PelvoRixAppointment>();
@@ -74,14 +76,13 @@ namespace ValteDex
 
         public String getRandomNumber()
         {
-            // Yields "0" to "9999"; a new Random per call can repeat values on quick successive
-            // calls.
-            return Convert.ToString(new Random().Next(0, 10000));
+            // Yields "0" to "9999".
+            return Convert.ToString(random.Next(0, 10000));
         }
 
         public int getRandomHour()
         {
-            return new Random().Next(0, 24);
+            return random.Next(0, 24);
         }
     }
 
