@@ -91,17 +91,20 @@ namespace ValteDex
         {
             try
             {
-                System.Net.WebClient client = new System.Net.WebClient();
-                client.Headers[System.Net.HttpRequestHeader.UserAgent] = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 5.1; .NET CLR 2.0.50727)";
+                using (var client = new System.Net.WebClient())
+                {
+                    client.Headers[System.Net.HttpRequestHeader.UserAgent] = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 5.1; .NET CLR 2.0.50727)";
 
-                var xDoc = System.Xml.Linq.XDocument.Parse(client.DownloadString(new Uri(url + "?oob_client=1")));
-                PelvorixWebserviceClient.DatabaseID = Convert.ToInt32(xDoc.Element("oob").Element("DatabaseID").Value);
-                String urlPath = xDoc.Element("oob").Element("URLPath").Value;
+                    var xDoc = System.Xml.Linq.XDocument.Parse(client.DownloadString(new Uri(url + "?oob_client=1")));
+                    PelvorixWebserviceClient.DatabaseID = Convert.ToInt32(xDoc.Element("oob").Element("DatabaseID").Value);
+                    String urlPath = xDoc.Element("oob").Element("URLPath").Value;
 
-                PelvorixWebserviceClient.WSURL = new Uri(url.ToString().Replace(url.AbsolutePath, "/" + urlPath + "/WS/ClientTools.asmx"));
+                    PelvorixWebserviceClient.WSURL = new Uri(url, "/" + urlPath + "/WS/ClientTools.asmx");
+                }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                throw new InvalidOperationException("No PelvoRix configuration at " + url, e);
             }
         }
     }

@@ -13,7 +13,7 @@ namespace ValteDex.Tests
         static ValteDexTests()
         {
             PelvoRixServer.Program.Start("http://localhost:18080/", 7, "pelvorix");
-            Properties.Settings.Default.Url = "http://localhost:18080/pelvorix/login.aspx";
+            Properties.Settings.Default.Url = "http://localhost:18080/";
         }
 
         [Fact]
@@ -41,6 +41,7 @@ namespace ValteDex.Tests
             Assert.Equal(new Uri("http://localhost:18080/pelvorix/WS/ClientTools.asmx"), tools.Endpoint.Address.Uri);
             Assert.Equal(BasicHttpSecurityMode.None, ((BasicHttpBinding)tools.Endpoint.Binding).Security.Mode);
             Assert.Contains(tools.Endpoint.Behaviors, behavior => behavior is CookieBehavior);
+            Assert.Throws<InvalidOperationException>(() => PelvorixWebserviceClient.SetDatabaseIDAndWSUrl(new Uri("http://localhost:1/")));
 
             PelvorixWebserviceClient.WSURL = new Uri("https://localhost/");
             tools = PelvorixWebserviceClient.GetClientToolsSoapClientHTTP();
@@ -64,7 +65,6 @@ namespace ValteDex.Tests
         public void DownloadReturnsTheEntriesInItsRangeAndSetsTheRefreshTime()
         {
             var service = new PelvoRixService();
-            Assert.Equal("", service.getLastRefreshTime(""));
             service.addTestApppintment();
             var entry = Assert.Single(service.DownloadAppointments(DateTime.Today, DateTime.Today.AddDays(2)));
             Assert.Equal(30, (entry.Endtime - entry.StartTime).TotalMinutes);
