@@ -61,7 +61,7 @@ namespace ValteDex
             return lastRefreshTime;
         }
 
-        public void addTestApppintment()
+        public void addTestAppointment()
         {
             PelvoRixAppointment calentry = new PelvoRixAppointment();
             // Start is between 0 and 23 whole hours from now.

@@ -38,7 +38,7 @@ namespace ValteDex
 
         public void AddTestAppointment()
         {
-            this.service.addTestApppintment();
+            this.service.addTestAppointment();
         }
     }
 }

@@ -65,7 +65,7 @@ namespace ValteDex.Tests
         public void DownloadReturnsTheEntriesInItsRangeAndSetsTheRefreshTime()
         {
             var service = new PelvoRixService();
-            service.addTestApppintment();
+            service.addTestAppointment();
             var entry = Assert.Single(service.DownloadAppointments(DateTime.Today, DateTime.Today.AddDays(2)));
             Assert.Equal(30, (entry.Endtime - entry.StartTime).TotalMinutes);
             Assert.InRange(entry.StartTime, DateTime.Now.AddMinutes(-1), DateTime.Now.AddDays(1));
