@@ -75,7 +75,7 @@ namespace ValteDex
             document.XmlResolver = null;
 
             String username = Properties.Settings.Default.Username;
-            String passwordordhash = Properties.Settings.Default.Password;
+            String passwordOrHash = Properties.Settings.Default.Password;
             String url = Properties.Settings.Default.Url;
             Uri webServiceUrl = new Uri(url);
             url += "?oob_client=1";
