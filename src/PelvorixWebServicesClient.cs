@@ -39,9 +39,7 @@ namespace ValteDex
 
         public static ClientToolsRef.ClientToolsSoapClient GetClientToolsSoapClient(bool resetDatabase)
         {
-            // The non-short-circuit | evaluates both operands; either a missing URL or
-            // resetDatabase reloads the settings.
-            if (WSURL == null | resetDatabase)
+            if (WSURL == null || resetDatabase)
             {
                 setupDatabase();
             }
